@@ -42,7 +42,7 @@ namespace CallCenterConsole
             {
                 // File.Delete does not throw when only the file is absent, but it does when the
                 // folder is missing; that message is kept in status.
-                System.IO.File.Delete(DocumentsPath + args[0].ToString() + @"\" + args[1].ToString() + @"\" + args[2].ToString() + ".pdf");
+                System.IO.File.Delete((DocumentsPath + args[0].ToString() + @"\" + args[1].ToString() + @"\" + args[2].ToString() + ".pdf").Replace('\\', System.IO.Path.DirectorySeparatorChar));
             }
             catch (System.Exception er)
             {
@@ -115,6 +115,7 @@ namespace CallCenterConsole
         // delete every file that matches the wildcard pattern in the file name part
         static void DeleteFiles(string pathPattern)
         {
+            pathPattern = pathPattern.Replace('\\', System.IO.Path.DirectorySeparatorChar);
             string folder = System.IO.Path.GetDirectoryName(pathPattern);
             // GetFiles throws when the folder does not exist; every caller swallows that.
             foreach (string file in System.IO.Directory.GetFiles(folder, System.IO.Path.GetFileName(pathPattern)))
