@@ -26,7 +26,7 @@ namespace VDO3_GDL_Generator
             string resultFolder = Path.Combine(DocumentsPath, folder, docFolder);
             string[] types = { "pdf", "png", "jpg", "tif" };
             List<string> documents = Directory.GetFiles(sourceFolder, printJobNo + ".*")
-                .Where(f => types.Contains(Path.GetExtension(f).TrimStart('.').ToLowerInvariant()))
+                .Where(f => types.Contains(Extension(f)))
                 .OrderBy(f => f, StringComparer.Ordinal).ToList();
             if (documents.Count == 0)
             {
@@ -36,7 +36,7 @@ namespace VDO3_GDL_Generator
             int imageNo = 0;
             for (int i = 0; i < documents.Count; i++)
             {
-                string ext = Path.GetExtension(documents[i]).TrimStart('.').ToLowerInvariant();
+                string ext = Extension(documents[i]);
                 if (ext != "pdf")
                 {
                     imageNo++;
@@ -61,6 +61,12 @@ namespace VDO3_GDL_Generator
                 }
                 merged.Close();
             }
+        }
+
+        // the file's extension without its dot, in lower case
+        static string Extension(string path)
+        {
+            return Path.GetExtension(path).TrimStart('.').ToLowerInvariant();
         }
 
         // one A4 page holding the image, scaled to fit and placed by the settings
